@@ -2,8 +2,8 @@ using System;
 using TPI;
 
 // Does the launcher's part.
-public class Program {
-    public static void Main(string[] args) {
+class Program {
+    static void Main(string[] args) {
         ThirdPartyInstaller installer = new DirectXInstaller.DirectXInstaller();
         installer.Error += e => Console.WriteLine("Error: " + e.Message);
         Console.WriteLine(installer.Name + " " + installer.Version);

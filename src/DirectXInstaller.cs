@@ -27,7 +27,7 @@ namespace DirectXInstaller {
 
         private Boolean CheckDate(string regKey) {
             try {
-                RegistryKey regKeyCheckDate = Registry.LocalMachine.OpenSubKey(regKey);
+                using RegistryKey regKeyCheckDate = Registry.LocalMachine.OpenSubKey(regKey);
                 // A missing value or one stored as a non-string reports not installed.
                 object installed = regKeyCheckDate.GetValue("directX ShipDate");
 
