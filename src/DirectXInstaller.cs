@@ -40,10 +40,9 @@ namespace DirectXInstaller {
                     DateTime Required = new DateTime(2011, 4, 18);
 
                     // 18th of April 2011
-                    int x = DateTime.Compare(Existing, Required);
                     // The shipped date counts as new enough when it falls on or after the required
                     // date, so an equal date passes.
-                    return x >= 0;
+                    return DateTime.Compare(Existing, Required) >= 0;
                 }
             }
             catch (Exception e) {
